@@ -446,7 +446,7 @@ public class GameController : MonoBehaviour
     /*
      * Send event to google analytics
      */
-    public void gaLogEvent(string eventCategory, string eventAction, string eventLabel, long value)
+    public void gaLogEvent(string eventCategory, string eventAction, string eventLabel, long value = 1)
     {
         googleAnalytics.LogEvent(eventCategory, eventAction, eventLabel, value);
     }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using System;
 using System.Linq;
-using Stores;
 
 public class UIScript : MonoBehaviour {
 
