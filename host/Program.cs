@@ -152,5 +152,6 @@ static class Program
             if (sprite != null && sprite.color != Color.white) line += " #" + HexColorField.ColorToHexWithAlpha(sprite.color);
             Console.WriteLine(line);
         }
+        Console.WriteLine("[end]");
     }
 }

@@ -753,6 +753,7 @@ public class MenuCanvasScript : MonoBehaviour
 
         if (loadedGlobal != null)
         {
+            GameController.instance.global = loadedGlobal;
             GameController.instance.globalLoaded = true;
             CloseFailedLoadSettingsPanel();
         }
