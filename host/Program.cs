@@ -148,8 +148,8 @@ static class Program
             if (go.tag == "Untagged") continue;
             Vector3 p = go.transform.position;
             string line = string.Format(CultureInfo.InvariantCulture, "  {0} {1:F2} {2:F2} {3:F0} {4:F2}", go.tag, p.x, p.y, go.transform.rotation.eulerAngles.z, go.transform.lossyScale.x);
-            SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
-            if (sprite != null && sprite.color != Color.white) line += " #" + HexColorField.ColorToHexWithAlpha(sprite.color);
+            SpriteRenderer sprite = go.GetComponentsInChildren<SpriteRenderer>().FirstOrDefault(r => r.gameObject.activeInHierarchy && r.color != Color.white);
+            if (sprite != null) line += " #" + HexColorField.ColorToHexWithAlpha(sprite.color);
             Console.WriteLine(line);
         }
         Console.WriteLine("[end]");
