@@ -128,6 +128,7 @@ static class Scene
         gc.UIgreenButtonElementTexture = Art("greenElementButton");
         gc.UIgoldButtonElementTexture = Art("goldElementButton");
         gc.brushColor = new Color(0.2f, 0.6f, 1f, 1f);
+        gc.manualGravityY = -9.8f;
 
         GameObject background = Obj("Background", null);
         background.layer = 8;

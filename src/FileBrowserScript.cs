@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -58,8 +59,8 @@ public class FileBrowserScript : MonoBehaviour {
 		}
 		items.Clear();
 		paths.Clear();
-		paths.AddRange(Directory.GetDirectories(currentPath));
-		paths.AddRange(Directory.GetFiles(currentPath));
+		paths.AddRange(Directory.GetDirectories(currentPath).OrderBy(p => p));
+		paths.AddRange(Directory.GetFiles(currentPath).OrderBy(p => p));
 
 		for (int i = 0; i < paths.Count; i++) {
 			GameObject item = Instantiate(prefabDirectoryListItem);

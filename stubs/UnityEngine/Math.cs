@@ -57,7 +57,7 @@ namespace UnityEngine
         public static Quaternion Euler(float x, float y, float z) { return new Quaternion { angle = z }; }
         public Vector3 eulerAngles
         {
-            get { float a = angle % 360f; if (a < 0) a += 360f; return new Vector3(0, 0, a); }
+            get { float a = angle % 360f + 0f; if (a < 0) a += 360f; return new Vector3(0, 0, a); }
         }
         public static Vector3 operator *(Quaternion q, Vector3 v)
         {
