@@ -52,6 +52,8 @@ public class CreatorTests
         Assert.Contains("TitleText: BOX", s);
         s = g.Screen("click buttonShowElementsPanel", "tap 0 0", "tap 5 5", "tap 1 1");
         Assert.Equal(2, Count(s, "box"));
+        s = g.Screen("click buttonShowElementsPanel", "click buttonFinishElement", "click buttonShowElementsPanel", "tap 2 2", "tap -2 2");
+        Assert.Equal(1, Count(s, "finish"));
         s = g.Screen("click buttonShowElementsPanel", "click buttonPlateElement", "click buttonShowElementsPanel", "down -1 -1", "drag 0 -1", "wait 0.1", "up 0 -1");
         Assert.Equal(3, Count(s, "plate"));
         s = g.Screen("click buttonShowElementsPanel", "click buttonMazeElement", "click buttonShowElementsPanel");
@@ -158,11 +160,17 @@ public class CreatorTests
         s = GameRun.Last(g.Screen("click buttonShowElementsPanel", "click ImportButton", "wait 1", "click DirectoryItem 2", "click DirectoryItem 2"));
         Assert.Contains("platformWood 1.00 1.00", s);
         Assert.Contains("tennisBall -1.00 -1.00", s);
+        g.Screen("click saveLeveleButton");
+        Assert.Contains("<T>tennisBall</T>", File.ReadAllText(Path.Combine(g.Data, "creatorSlot0.xml")));
 
         File.WriteAllText(Path.Combine(g.Data, "notalevel.xml"), "hello");
         s = g.Screen("click ImportButton", "wait 1", "click DirectoryItem 3", "click okButton");
         Assert.Contains("Toast: Error while importing the file", s);
         Assert.Contains("platformWood 1.00 1.00", GameRun.Last(s));
+        File.WriteAllText(Path.Combine(g.Data, "premium.xml"), "<LP><Version>1</Version><L><E><T>generator</T><X>0</X><Y>0</Y></E></L></LP>");
+        s = GameRun.Last(g.Screen("click ImportButton", "wait 1", "click DirectoryItem 4", "click okButton"));
+        Assert.Contains("TitleText: Premium pack", s);
+        Assert.DoesNotContain("generator", s);
     }
 
     [Fact]

@@ -105,6 +105,28 @@ public class LibraryTests
     }
 
     [Fact]
+    public void Gravity_OnAHandheldTheTiltLessItsCalibrationSetsGravity_OnADesktopNot()
+    {
+        MethodInfo fixedUpdate = typeof(GameController).GetMethod("FixedUpdate", BindingFlags.Instance | BindingFlags.NonPublic);
+        Input.acceleration = new Vector3(0.3f, -1f, 0);
+        gc.global.accelCorrectX = 0.1f;
+        Physics2D.gravity = new Vector2(0, -9.8f);
+        fixedUpdate.Invoke(gc, null);
+        Assert.Equal(new Vector2(0, -9.8f), Physics2D.gravity);
+        Application.platform = RuntimePlatform.Android;
+        try
+        {
+            fixedUpdate.Invoke(gc, null);
+            Assert.Equal(new Vector2(0.2f * 9.8f, -9.8f), Physics2D.gravity);
+        }
+        finally
+        {
+            Application.platform = RuntimePlatform.WindowsPlayer;
+            Input.acceleration = Vector3.zero;
+        }
+    }
+
+    [Fact]
     public void Strings_BothFilesHoldEveryKeyThatLReads()
     {
         FieldInfo[] fields = typeof(L).GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(string)).ToArray();
