@@ -77,6 +77,7 @@ public sealed class GameRun : IDisposable
             try { process.StandardInput.WriteLine("quit"); process.StandardInput.Close(); } catch (IOException) { }
             if (!process.WaitForExit(10000)) process.Kill();
         }
+        try { Directory.Delete(Data, true); } catch (IOException) { }
     }
 
     public static GameRun InEditor(string data = null)

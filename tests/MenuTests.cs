@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>Jobs 1–6: the start, settings, about, level packs and levels lists.</summary>
@@ -14,6 +15,8 @@ public class MenuTests
         Assert.Contains("platformWood -2.50 -1.50", s);
         Assert.Contains("[analytics] screen: Main Menu", s);
         Assert.DoesNotContain("STR_", s);
+        string cross = Regex.Match(s, @"cross 0.00 -1.80 \d+").Value;
+        Assert.DoesNotContain(cross, g.Screen("wait 0.5"));
     }
 
     [Fact]

@@ -9,7 +9,6 @@ namespace UnityEngine
     public class PhysicsMaterial2D : Object
     {
         public float bounciness;
-        public float friction;
     }
 
     public class Collider2D : Behaviour
@@ -82,7 +81,6 @@ namespace UnityEngine
         public Vector2 velocity;
         public float mass = 1;
         public bool isKinematic;
-        public float gravityScale = 1;
 
         public void AddForce(Vector2 force) { velocity += force / mass * Time.fixedDeltaTime; }
 
@@ -92,7 +90,6 @@ namespace UnityEngine
             rb.velocity = velocity;
             rb.mass = mass;
             rb.isKinematic = isKinematic;
-            rb.gravityScale = gravityScale;
         }
     }
 
