@@ -441,8 +441,10 @@ static class Scene
             return root;
         }, true);
         menu.prefabAboutPanel = Prefab("AboutPanel", root => {
-            root.AddComponent<AboutPanelScript>();
-            Label("aboutText", root.transform, true, "About");
+            AboutPanelScript a = root.AddComponent<AboutPanelScript>();
+            a.CreatedText = Label("CreatedText", root.transform);
+            a.LevelDesignText = Label("LevelDesignText", root.transform);
+            a.MoreOurGamesText = Label("MoreOurGamesText", root.transform);
             return root;
         }, true);
 

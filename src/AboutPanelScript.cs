@@ -1,7 +1,18 @@
 using UnityEngine;
+using UnityEngine.UI;
 
-/// <summary>
-/// Marks the about panel; the menu opens and destroys it, nothing is called on it.
-/// </summary>
 public class AboutPanelScript : MonoBehaviour {
+	public Text CreatedText;
+	public Text LevelDesignText;
+	public Text MoreOurGamesText;
+
+	void Start() {
+		setStrings();
+	}
+
+	public void setStrings() {
+		CreatedText.text = L.created;
+		LevelDesignText.text = L.levelDesign;
+		MoreOurGamesText.text = L.moreOurGames;
+	}
 }

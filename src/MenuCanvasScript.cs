@@ -754,6 +754,9 @@ public class MenuCanvasScript : MonoBehaviour
         if (loadedGlobal != null)
         {
             GameController.instance.global = loadedGlobal;
+            L.init(loadedGlobal.language);
+            GameController.instance.MenuCanvas.setStrings();
+            GameController.instance.setLevelPackNames();
             GameController.instance.globalLoaded = true;
             CloseFailedLoadSettingsPanel();
         }

@@ -30,13 +30,16 @@ public class MenuTests
         Assert.Contains("FailedLoadText: The settings could not be loaded.", s);
         Assert.DoesNotContain("creatorModeButton", GameRun.Last(s));
 
-        string good = "<Global><version>1</version><language>EN</language><ppb>False</ppb><showFPS>True</showFPS><showTimerInLabyrinthMode>True</showTimerInLabyrinthMode>"
+        string good = "<Global><version>1</version><language>RU</language><ppb>False</ppb><showFPS>True</showFPS><showTimerInLabyrinthMode>True</showTimerInLabyrinthMode>"
             + "<accelCorrectX>0.000</accelCorrectX><accelCorrectY>0.000</accelCorrectY><bestTimesLabyrinthLevels><p><k>01-03</k><v>12.000</v></p></bestTimesLabyrinthLevels></Global>";
         File.WriteAllText(Path.Combine(data, "s.ser"), Global.EncDec(good, 33));
         s = GameRun.Last(g.Screen("click TryLoadAgainButton", "wait 1"));
-        Assert.Contains("creatorModeButton: CREATOR MODE", s);
+        Assert.Contains("creatorModeButton: РЕЖИМ СОЗДАТЕЛЯ", s);
         Assert.Contains("FPSCounter:", s);
-        Assert.Contains("Levels completed 1/9", g.Screen("click labyrinthModeButton"));
+        Assert.Contains("LanguageText: Язык", g.Screen("click SettingsButton"));
+        s = g.Screen("click backButton", "click labyrinthModeButton");
+        Assert.Contains("Набор уровней \"Обучение\"", s);
+        Assert.Contains("Пройдено уровней 1/9", s);
     }
 
     [Fact]
@@ -83,15 +86,22 @@ public class MenuTests
     }
 
     [Fact]
-    public void About_OpensAndBackClosesIt()
+    public void About_ShowsItsTextsInTheLanguageAndBackClosesIt()
     {
         using GameRun g = new GameRun();
         string s = GameRun.Last(g.Screen("click InfoButton"));
-        Assert.Contains("aboutText", s);
+        Assert.Contains("CreatedText: Created", s);
+        Assert.Contains("LevelDesignText: Level design", s);
+        Assert.Contains("MoreOurGamesText: More of our games", s);
         Assert.DoesNotContain("creatorModeButton", s);
         s = GameRun.Last(g.Screen("click backButton"));
-        Assert.DoesNotContain("aboutText", s);
+        Assert.DoesNotContain("CreatedText", s);
         Assert.Contains("creatorModeButton", s);
+        using GameRun ru = new GameRun(null, "--language", "Russian");
+        s = GameRun.Last(ru.Screen("click InfoButton"));
+        Assert.Contains("CreatedText: Создано", s);
+        Assert.Contains("LevelDesignText: Дизайн уровней", s);
+        Assert.Contains("MoreOurGamesText: Другие наши игры", s);
     }
 
     [Fact]
