@@ -19,20 +19,25 @@ public class MenuTests
         Assert.DoesNotContain(cross, g.Screen("wait 0.5"));
     }
 
-    [Fact]
-    public void FailedSettings_TryAgainUsesWhatItLoads()
+    static GameRun WithUnreadableSettings()
     {
         string data = GameRun.NewDataFolder();
         File.WriteAllText(Path.Combine(data, "s.ser"), "garbage");
         File.WriteAllText(Path.Combine(data, "sb.ser"), "garbage");
-        using GameRun g = new GameRun(data);
+        return new GameRun(data);
+    }
+
+    [Fact]
+    public void FailedSettings_TryAgainUsesWhatItLoads()
+    {
+        using GameRun g = WithUnreadableSettings();
         string s = g.Screen();
         Assert.Contains("FailedLoadText: The settings could not be loaded.", s);
         Assert.DoesNotContain("creatorModeButton", GameRun.Last(s));
 
         string good = "<Global><version>1</version><language>RU</language><ppb>False</ppb><showFPS>True</showFPS><showTimerInLabyrinthMode>True</showTimerInLabyrinthMode>"
             + "<accelCorrectX>0.000</accelCorrectX><accelCorrectY>0.000</accelCorrectY><bestTimesLabyrinthLevels><p><k>01-03</k><v>12.000</v></p></bestTimesLabyrinthLevels></Global>";
-        File.WriteAllText(Path.Combine(data, "s.ser"), Global.EncDec(good, 33));
+        File.WriteAllText(Path.Combine(g.Data, "s.ser"), Global.EncDec(good, 33));
         s = GameRun.Last(g.Screen("click TryLoadAgainButton", "wait 1"));
         Assert.Contains("creatorModeButton: РЕЖИМ СОЗДАТЕЛЯ", s);
         Assert.Contains("FPSCounter:", s);
@@ -45,14 +50,11 @@ public class MenuTests
     [Fact]
     public void FailedSettings_CreateNewStartsFreshAndSaves()
     {
-        string data = GameRun.NewDataFolder();
-        File.WriteAllText(Path.Combine(data, "s.ser"), "garbage");
-        File.WriteAllText(Path.Combine(data, "sb.ser"), "garbage");
-        using GameRun g = new GameRun(data);
+        using GameRun g = WithUnreadableSettings();
         string s = GameRun.Last(g.Screen("click CreateNewSettingsButton"));
         Assert.Contains("creatorModeButton: CREATOR MODE", s);
         Assert.DoesNotContain("FailedLoadText", s);
-        Assert.Contains("<ppb>False</ppb>", InProcess.Settings(data));
+        Assert.Contains("<ppb>False</ppb>", InProcess.Settings(g.Data));
     }
 
     [Fact]
