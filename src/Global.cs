@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Xml.Linq;
 using System.IO;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Text;
 
@@ -49,7 +50,7 @@ public class Global {
 
         if (global != null) {
             bool ok = Save(global, globalFileName);
-            bool okBack = Save(global, globalBackupFileName);
+            bool okBack = saveAlsoToBackup && Save(global, globalBackupFileName);
             // Succeeds if either copy was written.
             return ok || okBack;
         } else {
@@ -70,8 +71,8 @@ public class Global {
             root.Add(new XElement("ppb", global.ppb.ToString()));
             root.Add(new XElement("showFPS", global.showFPS.ToString()));
             root.Add(new XElement("showTimerInLabyrinthMode", global.showTimerInLabyrinthMode.ToString()));
-            root.Add(new XElement("accelCorrectX", global.accelCorrectX.ToString("F3")));
-            root.Add(new XElement("accelCorrectY", global.accelCorrectY.ToString("F3")));
+            root.Add(new XElement("accelCorrectX", global.accelCorrectX.ToString("F3", CultureInfo.InvariantCulture)));
+            root.Add(new XElement("accelCorrectY", global.accelCorrectY.ToString("F3", CultureInfo.InvariantCulture)));
 			
 			XElement srl = new XElement("bestTimesLabyrinthLevels");
             root.Add(srl);
@@ -80,7 +81,7 @@ public class Global {
             foreach(KeyValuePair<string, float> e in global.bestTimesLabyrinthLevels) {
 				XElement pair = new XElement("p");
 				pair.Add(new XElement("k", e.Key));
-                pair.Add(new XElement("v", e.Value.ToString("F3")));
+                pair.Add(new XElement("v", e.Value.ToString("F3", CultureInfo.InvariantCulture)));
                 srl.Add(pair);
             }
 
@@ -144,13 +145,13 @@ public class Global {
             global.ppb = bool.Parse(doc.Element("Global").Element("ppb").Value);
             global.showFPS = bool.Parse(doc.Element("Global").Element("showFPS").Value);
             global.showTimerInLabyrinthMode = bool.Parse(doc.Element("Global").Element("showTimerInLabyrinthMode").Value);
-            global.accelCorrectX = float.Parse(doc.Element("Global").Element("accelCorrectX").Value);
-            global.accelCorrectY = float.Parse(doc.Element("Global").Element("accelCorrectY").Value);
+            global.accelCorrectX = float.Parse(doc.Element("Global").Element("accelCorrectX").Value, CultureInfo.InvariantCulture);
+            global.accelCorrectY = float.Parse(doc.Element("Global").Element("accelCorrectY").Value, CultureInfo.InvariantCulture);
 
             foreach(XElement pair in doc.Element("Global").Element("bestTimesLabyrinthLevels").Descendants("p")) {
 				// A duplicate key makes Add throw, so the whole file is rejected and null
 				// returned.
-				global.bestTimesLabyrinthLevels.Add(pair.Element("k").Value, float.Parse(pair.Element("v").Value));
+				global.bestTimesLabyrinthLevels.Add(pair.Element("k").Value, float.Parse(pair.Element("v").Value, CultureInfo.InvariantCulture));
 			}
             return global;
 

@@ -352,17 +352,16 @@ public class L {
 		}
 		
 		if (doc != null) {
-		// Replaced before parsing, so if parsing throws, the old language's entries are already
-		// gone. Because initialized may still be true from an earlier load, str can then return
-		// not-found markers instead of "not loaded".
-		strings = new Dictionary<string, string>();
+		// Filled apart and swapped in only once parsed, so a throw keeps the old language's entries.
+		Dictionary<string, string> newStrings = new Dictionary<string, string>();
 		try {
 			IEnumerable<XElement> levelsList = doc.Element("resources").Descendants("string");
 			foreach (var elem in levelsList) {
 				// Add throws on a duplicate name or a missing name attribute. The catch turns that
 				// into a false return, and the static fields keep the previous language.
-				strings.Add(elem.Attribute("name").Value, elem.Value);
+				newStrings.Add(elem.Attribute("name").Value, elem.Value);
 			}
+			strings = newStrings;
 			// These flags are set before the static fields are filled because initStaticStrings
 			// calls str, which returns real text only once initialized is true.
 			initialized = true;

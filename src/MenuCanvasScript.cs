@@ -378,6 +378,7 @@ public class MenuCanvasScript : MonoBehaviour
         catch (Exception e)
         {
             Debug.Log("Fail in MenuCreatorEditButtonTouched i = " + index + " e = " + e.ToString());
+            Toast.Show(L.failLoadingLabyrinthLevel + " = " + fileNameCreatorSlot + index + ".xml = " + e.ToString(), 10);
         }
     }
     

@@ -10,15 +10,16 @@ public class TennisBallScript : MonoBehaviour
 
     void Awake()
     {
-        // Replaces any Inspector-assigned renderer.
-        spriteRenderer = this.GetComponent<SpriteRenderer>();
+        // Falls back to this object's renderer only when none was assigned in the Inspector.
+        if (spriteRenderer == null)
+            spriteRenderer = this.GetComponent<SpriteRenderer>();
 
     }
 
     // Update is called once per frame
     void Update()
     {
-        // The renderer is on this object, so its own rotation resets.
+        // Keeps the renderer's object upright; with the fallback renderer this is the ball itself.
         spriteRenderer.transform.rotation = Quaternion.identity;
     }
 }

@@ -27,6 +27,10 @@ public class Toast : MonoBehaviour {
         }
     }
 
+    void OnDestroy() {
+        initialized = false;
+    }
+
     void Update () {
         timeLeft -= Time.deltaTime;
         if (timeLeft < timeForFade) {

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Xml;
 using System.Xml.Linq;
 using System.IO;
+using System.Globalization;
 using System.Collections.Generic;
 using System;
 
@@ -108,15 +109,15 @@ public class XMLParser
                     ObjectData objData = new ObjectData();
 
                     objData.tag = element.Element ("T").Value;
-                    // float.Parse uses the current culture, as do the ToString calls in SaveXML,
-                    // so a file reads back correctly under the culture it was written with.
-                    objData.x = float.Parse (element.Element ("X").Value);
-                    objData.y = float.Parse (element.Element ("Y").Value);
+                    // float.Parse uses the invariant culture, as do the ToString calls in SaveXML,
+                    // so a file reads back correctly under any culture.
+                    objData.x = float.Parse (element.Element ("X").Value, CultureInfo.InvariantCulture);
+                    objData.y = float.Parse (element.Element ("Y").Value, CultureInfo.InvariantCulture);
 
                     XElement xElementAngle = element.Element ("A");
                     if (xElementAngle != null)
                     {
-                        objData.angle = float.Parse (xElementAngle.Value);
+                        objData.angle = float.Parse (xElementAngle.Value, CultureInfo.InvariantCulture);
                     }
                     else
                     {
@@ -128,7 +129,7 @@ public class XMLParser
                     XElement xElementScale = element.Element ("S");
                     if (xElementScale != null)
                     {
-                        objData.scale = float.Parse (xElementScale.Value);
+                        objData.scale = float.Parse (xElementScale.Value, CultureInfo.InvariantCulture);
                     }
                     else
                     {
@@ -140,13 +141,13 @@ public class XMLParser
                     XElement xElementRotationSpeed = element.Element ("RS");
                     if (xElementRotationSpeed != null)
                     {
-                        objData.rotationSpeed = float.Parse (xElementRotationSpeed.Value);
+                        objData.rotationSpeed = float.Parse (xElementRotationSpeed.Value, CultureInfo.InvariantCulture);
                     }
 
                     XElement xElementPercentageOfDotsToActivate = element.Element ("PD");
                     if (xElementPercentageOfDotsToActivate != null)
                     {
-                        objData.percentageOfDotsToActivate = float.Parse (xElementPercentageOfDotsToActivate.Value);
+                        objData.percentageOfDotsToActivate = float.Parse (xElementPercentageOfDotsToActivate.Value, CultureInfo.InvariantCulture);
                     }
 
                     XElement xElementColor = element.Element ("C");
@@ -197,8 +198,8 @@ public class XMLParser
                     XElement EEelement = new XElement ("E");
 
                     EEelement.Add (new XElement ("T", objData.tag));
-                    EEelement.Add (new XElement ("X", objData.x.ToString("F3")));
-                    EEelement.Add (new XElement ("Y", objData.y.ToString("F3")));
+                    EEelement.Add (new XElement ("X", objData.x.ToString("F3", CultureInfo.InvariantCulture)));
+                    EEelement.Add (new XElement ("Y", objData.y.ToString("F3", CultureInfo.InvariantCulture)));
 
                     float floatCompareNumber = 0.01f;
                     // An angle within 0.01 of zero is dropped, e.g. 0.004 is not written and reads
@@ -208,7 +209,7 @@ public class XMLParser
                         {
                         // F1 rounds to one decimal, so 45.06 is saved as "45.1". X and Y use F3,
                         // so 1.23456 becomes "1.235".
-                        EEelement.Add (new XElement ("A", objData.angle.ToString("F1")));
+                        EEelement.Add (new XElement ("A", objData.angle.ToString("F1", CultureInfo.InvariantCulture)));
                     }
 
                     floatCompareNumber = 0.001f;
@@ -216,18 +217,18 @@ public class XMLParser
                     // written.
                     if (Mathf.Abs(1.0f - objData.scale) >= floatCompareNumber) 
                     {
-                        EEelement.Add (new XElement ("S", objData.scale.ToString ("F2")));
+                        EEelement.Add (new XElement ("S", objData.scale.ToString ("F2", CultureInfo.InvariantCulture)));
                     }
 
                     if (objData.tag == "cross")
                     {
-                        EEelement.Add (new XElement ("RS", objData.rotationSpeed.ToString ("F1")));
+                        EEelement.Add (new XElement ("RS", objData.rotationSpeed.ToString ("F1", CultureInfo.InvariantCulture)));
                     }
                     
 
                     if (objData.tag == "gateButton") 
                     {
-                        EEelement.Add (new XElement ("PD", objData.percentageOfDotsToActivate.ToString ("F3")));                       
+                        EEelement.Add (new XElement ("PD", objData.percentageOfDotsToActivate.ToString ("F3", CultureInfo.InvariantCulture)));                       
                     }
 
                     if (objData.tag == "brush")

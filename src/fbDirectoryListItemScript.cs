@@ -36,9 +36,9 @@ public class fbDirectoryListItemScript : MonoBehaviour, IPointerClickHandler {
 			} else {
 				
 				m_callbackSingleClick (index);
+				time = Time.time;
 			} 
 	        
-	        time = Time.time;    
 	        
 	        // Clearing the count lets the next click arrive as 1 and reach the timing check.
 	        eventData.clickCount = 0;            

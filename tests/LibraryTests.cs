@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -12,6 +13,8 @@ public class LibraryTests
 {
     readonly string data = GameRun.NewDataFolder();
     readonly GameController gc;
+    /// <summary>A culture that writes 1.5 as "1,5", as many devices do.</summary>
+    static readonly CultureInfo commaCulture = new CultureInfo("", false) { NumberFormat = { NumberDecimalSeparator = ",", NumberGroupSeparator = "." } };
 
     public LibraryTests()
     {
@@ -26,9 +29,11 @@ public class LibraryTests
             new ObjectData { tag = "gateButton", x = 0, y = 0, angle = 0, scale = 1.5f, percentageOfDotsToActivate = 0.4375f },
             new ObjectData { tag = "brush", x = 0, y = 1, angle = 0.004f, scale = 1.0004f, color = new Color32(255, 0, 0, 128) },
         };
+        CultureInfo.CurrentCulture = commaCulture;
         Assert.True(XMLParser.SaveXML("/lib.xml", level, true));
         Assert.True(XMLParser.FileExist("/lib.xml", true));
         Assert.True(XMLParser.FileExist(data + "/lib.xml", false));
+        Assert.Contains("<X>1.235</X><Y>-2.000</Y><A>45.1</A>", File.ReadAllText(data + "/lib.xml"));
         List<ObjectData> read = XMLParser.ReadXMLLevel("/lib.xml", false, true);
         Assert.Equal(new[] { "cross", "gateButton", "brush" }, read.Select(o => o.tag));
         Assert.Equal(1.235f, read[0].x);
@@ -43,7 +48,10 @@ public class LibraryTests
         Assert.True(XMLParser.FileDelete("/lib.xml", true));
         Assert.False(XMLParser.FileExist("/lib.xml", true));
         Assert.Null(XMLParser.ReadXMLLevel("/lib.xml", false, true));
-        Assert.Equal(2, XMLParser.ReadXMLLevel("01-01", true, false).Count(o => o.tag == "start" || o.tag == "finish"));
+        List<ObjectData> shipped = XMLParser.ReadXMLLevel("01-01", true, false);
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        Assert.Equal(2, shipped.Count(o => o.tag == "start" || o.tag == "finish"));
+        Assert.Equal(-3.6f, shipped[0].x);
     }
 
     [Fact]
@@ -67,7 +75,9 @@ public class LibraryTests
         Assert.DoesNotContain("Global", File.ReadAllText(data + "/s.ser"));
 
         File.WriteAllText(data + "/s.ser", "broken");
+        CultureInfo.CurrentCulture = commaCulture;
         Global loaded = Global.Load(true);
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Assert.Equal(Language.RU, loaded.language);
         Assert.Equal(12.5f, loaded.bestTimesLabyrinthLevels["02-03"]);
         Assert.Equal(0.25f, loaded.accelCorrectX);
