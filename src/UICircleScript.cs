@@ -22,8 +22,8 @@ public class UICircleScript : MonoBehaviour {
 		float angle = objChosenForEditScript.getAngle();
 		float distance;
 		distance = objChosenForEditScript.offsetForUICircle + objChosenForEditScript.standartDistanceToUICircle * objChosenForEditScript.getScale();
-		float offsetUICircleX = Mathf.Cos(angle * 0.0174532924f + 1.57079632f) * distance;
-		float offsetUICircleY = Mathf.Sin(angle * 0.0174532924f + 1.57079632f) * distance;
+		float offsetUICircleX = Mathf.Cos(angle * Mathf.Deg2Rad + 1.57079632f) * distance;
+		float offsetUICircleY = Mathf.Sin(angle * Mathf.Deg2Rad + 1.57079632f) * distance;
 		transform.position = new Vector3(objChosenForEdit.transform.position.x + offsetUICircleX, objChosenForEdit.transform.position.y + offsetUICircleY, transform.position.z);
 	}
 	//called from UIScript
