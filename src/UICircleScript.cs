@@ -20,8 +20,7 @@ public class UICircleScript : MonoBehaviour {
     //updates the position of the UICircle
 	public void UpdatePosition() {
 		float angle = objChosenForEditScript.getAngle();
-		float distance;
-		distance = objChosenForEditScript.offsetForUICircle + objChosenForEditScript.standartDistanceToUICircle * objChosenForEditScript.getScale();
+		float distance = objChosenForEditScript.offsetForUICircle + objChosenForEditScript.standartDistanceToUICircle * objChosenForEditScript.getScale();
 		float offsetUICircleX = Mathf.Cos(angle * Mathf.Deg2Rad + 1.57079632f) * distance;
 		float offsetUICircleY = Mathf.Sin(angle * Mathf.Deg2Rad + 1.57079632f) * distance;
 		transform.position = new Vector3(objChosenForEdit.transform.position.x + offsetUICircleX, objChosenForEdit.transform.position.y + offsetUICircleY, transform.position.z);
