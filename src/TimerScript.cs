@@ -44,8 +44,8 @@ public class TimerScript : MonoBehaviour {
             timePassed += Time.deltaTime;
 			int minutes = (int)(timePassed / 60f);
 			int seconds = (int)(timePassed % 60f);
-            int milliseconds = (int)((timePassed * 100f) % 100);
-            timerText.text = string.Format("{0:00}:{1:00}:{2:00}", minutes, seconds, milliseconds);
+            int centiseconds = (int)((timePassed * 100f) % 100);
+            timerText.text = string.Format("{0:00}:{1:00}:{2:00}", minutes, seconds, centiseconds);
         }
     }
 }
