@@ -607,7 +607,7 @@ public class GameController : MonoBehaviour
     void Start()
     {
         // Creates circle showed when chosen edited game element
-        uiCircle = (GameObject)Instantiate(uiCirclePrefab, new Vector3(0, 0, 0), Quaternion.identity);
+        uiCircle = Instantiate(uiCirclePrefab, new Vector3(0, 0, 0), Quaternion.identity);
         uiCircle.SetActive(false);
     }
 
@@ -652,7 +652,7 @@ public class GameController : MonoBehaviour
         }
         if (isBelongsToBackground)
         {
-            GameObject newGameObject = (GameObject)Instantiate(prefab, pos, quaternion);
+            GameObject newGameObject = Instantiate(prefab, pos, quaternion);
             gameObjects.Add(newGameObject);
 
             // A new gate links to every button already present, in both directions.
@@ -1875,7 +1875,7 @@ public class GameController : MonoBehaviour
                     {
                         if (newGameObject.tag == "brush")
                         {
-                            newGameObject.GetComponent<SpriteRenderer>().color = (Color)(obj.color);
+                            newGameObject.GetComponent<SpriteRenderer>().color = obj.color;
                         }
                     }
                 }
@@ -2008,7 +2008,7 @@ public class GameController : MonoBehaviour
             if (go.tag == "brush")
             {
                 // Colour is stored as Color32, so channels are rounded to 0–255 on save.
-                element.color = (Color32)(go.GetComponent<SpriteRenderer>().color);
+                element.color = go.GetComponent<SpriteRenderer>().color;
             }
             listObj.Add(element);
         }

@@ -13,7 +13,7 @@ public class IceBlockScript : MonoBehaviour {
 		if (coll.gameObject.tag == "box" || coll.gameObject.tag == "bronzeBall" || coll.gameObject.tag == "tennisBall") {
 			if (KineticEnergy(coll.gameObject.GetComponent<Rigidbody2D>(), coll) > kineticEnergyBreak) {
 	
-                GameObject iceBlockShattered = (GameObject)Instantiate(iceBlockShatteredObj, transform.position, transform.rotation);
+                GameObject iceBlockShattered = Instantiate(iceBlockShatteredObj, transform.position, transform.rotation);
 				GameController.instance.iceBlocksShatteredList.Add(iceBlockShattered);
 
                 // The hitting object needs VelocityLastFrameScript; restoring its pre-impact

@@ -34,8 +34,8 @@ public class ManualGravityScript : MonoBehaviour {
 	private void setGravity() {		
 		Vector3 mouse = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 	
-		Vector2 direction = (Vector2)(mouse - transform.position);
-		Ray2D ray = new Ray2D((Vector2)transform.position, direction); 
+		Vector2 direction = mouse - transform.position;
+		Ray2D ray = new Ray2D(transform.position, direction); 
 		// The pointer is clamped to the circle so gravity never exceeds gravityMultiplier in
 		// magnitude.
 		if (direction.sqrMagnitude > maxMagnitude*maxMagnitude) { 

@@ -1070,7 +1070,7 @@ public class UIScript : MonoBehaviour {
 		{
 			// A new picker is created on each activation and destroyed on deactivation, so the
 			// brush mode flag and the picker's existence must stay in step.
-			GameObject currColorPicker = (GameObject) Instantiate(prefabColorPicker); 
+			GameObject currColorPicker = Instantiate(prefabColorPicker); 
 
 			currColorPicker.transform.SetParent(panelDescription.transform, false);
 
@@ -1082,7 +1082,7 @@ public class UIScript : MonoBehaviour {
 			// the stored brush colour together, so they stay in sync while dragging.
 			colorPickerSript.onValueChanged.AddListener(delegate (Color color) {
 					BrushColorButton.GetComponent<Image>().color = color;
-					BrushColorButton.GetComponentInChildren<Text>().text = "#" +  HexColorField.ColorToHexWithAlpha( (Color32) color );
+					BrushColorButton.GetComponentInChildren<Text>().text = "#" +  HexColorField.ColorToHexWithAlpha( color );
 
 					// Index 1 assumes the brush button's second Image in child order is its colour
 					// swatch. The first is normally the button's own background.
@@ -1199,13 +1199,13 @@ public class UIScript : MonoBehaviour {
 	{
 		// Each press instantiates a new file browser and overwrites the stored reference; an
 		// earlier one stays in the scene unless the browser removes itself.
-		GameController.instance.FileBrowserScript = ((GameObject)Instantiate(GameController.instance.prefabFileBrowser)).GetComponent<FileBrowserScript>();
+		GameController.instance.FileBrowserScript = Instantiate(GameController.instance.prefabFileBrowser).GetComponent<FileBrowserScript>();
 		GameController.instance.FileBrowserScript.Open(FileBrowserScript.DialogType.Import, true);
 	}
 
 	public void ExportButtonTouched()
 	{
-		GameController.instance.FileBrowserScript = ((GameObject)Instantiate(GameController.instance.prefabFileBrowser)).GetComponent<FileBrowserScript>();
+		GameController.instance.FileBrowserScript = Instantiate(GameController.instance.prefabFileBrowser).GetComponent<FileBrowserScript>();
 		GameController.instance.FileBrowserScript.Open(FileBrowserScript.DialogType.Export, true);
 	}
 
@@ -1226,7 +1226,7 @@ public class UIScript : MonoBehaviour {
 			}
 			else
 			{
-				GameController.instance.ManualGravityPanel = (GameObject) Instantiate(GameController.instance.prefabManualGravityPanel);
+				GameController.instance.ManualGravityPanel = Instantiate(GameController.instance.prefabManualGravityPanel);
 			}
 		}
 		else
@@ -1277,7 +1277,7 @@ public class UIScript : MonoBehaviour {
 		}
 		else
 		{
-			GameController.instance.MenuCanvas = ((GameObject) Instantiate(GameController.instance.prefabMenuCanvas)).GetComponent<MenuCanvasScript>();
+			GameController.instance.MenuCanvas = Instantiate(GameController.instance.prefabMenuCanvas).GetComponent<MenuCanvasScript>();
 			// A newly created menu is sent straight back to the creator-mode screen instead of its
 			// default view.
 			GameController.instance.MenuCanvas.CreatorModeButtonTouched(true);
