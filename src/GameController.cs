@@ -219,14 +219,14 @@ public class GameController : MonoBehaviour
 
             // Pack ids must match the cases in setLevelPackNames and the two-digit resource names.
             // Level ids run from 1 to n within each pack.
-            levelPacksList.Add(new LevelPack(1));
+            levelPacksList.Add(new LevelPack((int)LevelPackId.Tutorial));
             // Tutorial: levels 1–9, all easy.
             for (int i = 1; i <= 9; i++)
             {
                 levelPacksList[levelPacksList.Count - 1].levelsList.Add(new LabyrinthLevel(i, Difficulty.EASY));
             }
 
-            levelPacksList.Add(new LevelPack(2));
+            levelPacksList.Add(new LevelPack((int)LevelPackId.WarmUp));
             // Warm-up: 18 levels, easy up to 12 and normal after.
             for (int i = 1; i <= 18; i++)
             {
@@ -241,7 +241,7 @@ public class GameController : MonoBehaviour
                 }
             }
 
-            levelPacksList.Add(new LevelPack(3));
+            levelPacksList.Add(new LevelPack((int)LevelPackId.Legacy));
             // Legacy: 18 levels. Level 1 is easy, 2–14 normal, 15–18 hard.
             for (int i = 1; i <= 18; i++)
             {
@@ -260,7 +260,7 @@ public class GameController : MonoBehaviour
                 }
             }
 
-            levelPacksList.Add(new LevelPack(4));
+            levelPacksList.Add(new LevelPack((int)LevelPackId.Adept));
             // Adept: 24 levels, normal up to 16 and hard after.
             for (int i = 1; i <= 24; i++)
             {
@@ -275,7 +275,7 @@ public class GameController : MonoBehaviour
                 }
             }
 
-            levelPacksList.Add(new LevelPack(5));
+            levelPacksList.Add(new LevelPack((int)LevelPackId.MindBreaker));
             // Mind breaker: 21 levels, all hard.
             for (int i = 1; i <= 21; i++)
             {
@@ -334,19 +334,19 @@ public class GameController : MonoBehaviour
         {
             switch (levelPack.id)
             {
-                case 1:
+                case (int)LevelPackId.Tutorial:
                     levelPack.name = L.tutorial;
                     break;
-                case 2:
+                case (int)LevelPackId.WarmUp:
                     levelPack.name = L.warmup;
                     break;
-                case 3:
+                case (int)LevelPackId.Legacy:
                     levelPack.name = L.legacy;
                     break;
-                case 4:
+                case (int)LevelPackId.Adept:
                     levelPack.name = L.adept;
                     break;
-                case 5:
+                case (int)LevelPackId.MindBreaker:
                     levelPack.name = L.mindBreaker;
                     break;
             }
@@ -1894,7 +1894,7 @@ public class GameController : MonoBehaviour
     public static void ShowTutorialMessageText(int levelPackId, int levelId)
     {
         // Only tutorial levels have hint texts, and level 3 has none.
-        if (levelPackId == 1)
+        if (levelPackId == (int)LevelPackId.Tutorial)
         {
             switch (levelId)
             {
