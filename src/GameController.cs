@@ -787,7 +787,7 @@ public class GameController : MonoBehaviour
                             // lies within 0.12 of a hue already used on the colour wheel.
                             if (count > 1)
                             {
-                                int counter = 0; float percentOfCounterReset = 0.120f;
+                                int counter = 0; float minHueDistance = 0.120f;
                                 for (bool reRandom = true; reRandom && counter < 8; counter++)
                                 {
                                     reRandom = false;
@@ -796,7 +796,7 @@ public class GameController : MonoBehaviour
                                         // The distance wraps around the colour wheel. For example,
                                         // hues 0.95 and 0.02 differ by 0.93, and 1 − 0.93 = 0.07 <
                                         // 0.12, so the hue is rejected.
-                                        if (Mathf.Abs(tempHue - hue) < percentOfCounterReset || Mathf.Abs(1 - Mathf.Abs(tempHue - hue)) < percentOfCounterReset)
+                                        if (Mathf.Abs(tempHue - hue) < minHueDistance || Mathf.Abs(1 - Mathf.Abs(tempHue - hue)) < minHueDistance)
                                         {
                                             reRandom = true;
                                             hue = UnityEngine.Random.Range(0f, 1f);
@@ -1643,15 +1643,15 @@ public class GameController : MonoBehaviour
                 // open downward. This keeps every set with at least one passage to the next row.
                 if (UnityEngine.Random.Range(0, deep) == 0)
                 {
-                    bool isC = false;
+                    bool canCloseDown = false;
                     for (int Hw = 0; Hw < mazeWidth; Hw++)
                     {
                         if (w != Hw && data[h][w].set == data[h][Hw].set && !data[h][Hw].down)
                         {
-                            isC = true; break;
+                            canCloseDown = true; break;
                         }
                     }
-                    if (isC)
+                    if (canCloseDown)
                     {
                         data[h][w].down = true;
                     }
