@@ -4,10 +4,6 @@ public class TennisBallScript : MonoBehaviour
 {
     public SpriteRenderer spriteRenderer;
 
-    public TennisBallScript()
-    {
-    }
-
     void Awake()
     {
         // Falls back to this object's renderer only when none was assigned in the Inspector.
